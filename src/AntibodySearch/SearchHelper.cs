@@ -160,7 +160,7 @@ internal static class SearchHelper
                 {
                     // SingleOrDefault expects at most one value per specification type for a
                     // product; more than one makes it throw.
-                    Specification specification = brProd.SpecificationList.SingleOrDefault(s => s.SpecificationTypeId == specType.Id);
+                    Core.Data.Entities.Specification specification = brProd.SpecificationList.SingleOrDefault(s => s.SpecificationTypeId == specType.Id);
                     if (specification != null)
                         prod.Specifications.Add(new NameValueDoc { Name = specType.SpecType, Value = specification.SpecificationValue });
                 }

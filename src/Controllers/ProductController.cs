@@ -6,6 +6,7 @@ using System.Web.Http;
 using MelraDex.Core.Data.Entities;
 using MelraDex.Web.RESTApi.AntibodySearch.Configuration;
 using MelraDex.Web.RESTApi.AntibodySearch.Document;
+using MelraDex.Web.RESTApi.AntibodySearch;
 using MelraDex.Web.RESTApi.AntibodySearch.SearchResult;
 using MelraDex.Core.Services;
 
@@ -70,7 +71,7 @@ namespace MelraDex.Web.RESTApi.Controllers
 
 
             // Verify if the product exists
-            if (product == null)
+            if (product.Id == 0)
             {
                 var exceptionResponse = GetResponseException(HttpStatusCode.NotFound,"Invalid product id");
                 throw new HttpResponseException(exceptionResponse);

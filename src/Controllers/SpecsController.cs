@@ -5,6 +5,7 @@ using System.Net.Http;
 using System.Net.Http.Formatting;
 using System.Web.Http;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
 using MelraDex.Core;
 using MelraDex.Core.Data.Collections;
 using MelraDex.Core.Data.Entities;

@@ -212,7 +212,7 @@ namespace MelraDex.Web.RESTApi.AntibodySearch.SearchResult
         /// <param name="productId">Product Id</param>
         private static void PopulateSpecification(ProductModel productModel, SpecificationDocument specificationDocument, int productId)
         {
-            Specification specification = new Specification();
+            Core.Data.Entities.Specification specification = new Core.Data.Entities.Specification();
             specification.ContentId = productId;
             specification.ContentType = MelraDex.Core.Data.Entities.ContentType.Product;
             // A missing Enabled value in the document counts as enabled.

@@ -1,0 +1,7 @@
+namespace MelraDex.Core.Data.Dao
+{
+    // placeholder: written by the database helper
+    public abstract class BaseDao
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace MelraDex.Elastic.Core
+{
+    // placeholder: written by the search-index helper
+    public class ElasticsearchClient
+    {
+    }
+}
