@@ -36,6 +36,33 @@ namespace MelraDex.Core.Data
             return result;
         }
 
+        /// <summary>
+        /// The first column of the first row, or null when there is no row.
+        /// </summary>
+        public static object ExecuteScalar(string sql, params object[] parameters)
+        {
+            using (var connection = OpenConnection())
+            using (var command = CreateCommand(connection, sql, parameters))
+            {
+                var value = command.ExecuteScalar();
+                return value == DBNull.Value ? null : value;
+            }
+        }
+
+        /// <summary>
+        /// Runs the work on one connection inside a transaction, committed when the work returns
+        /// and rolled back when it throws.
+        /// </summary>
+        public static void InTransaction(Action<NpgsqlConnection> work)
+        {
+            using (var connection = OpenConnection())
+            using (var transaction = connection.BeginTransaction())
+            {
+                work(connection);
+                transaction.Commit();
+            }
+        }
+
         public static NpgsqlCommand CreateCommand(NpgsqlConnection connection, string sql, params object[] parameters)
         {
             var command = new NpgsqlCommand(sql, connection);

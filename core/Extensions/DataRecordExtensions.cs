@@ -13,5 +13,13 @@ namespace MelraDex.Core.Extensions
             var value = record[column];
             return value == DBNull.Value ? default(T) : (T)value;
         }
+
+        /// <summary>
+        /// Reads an integer column as the enum stored as its number.
+        /// </summary>
+        public static TEnum GetEnum<TEnum>(this IDataRecord record, string column) where TEnum : struct
+        {
+            return (TEnum)Enum.ToObject(typeof(TEnum), record.Get<int>(column));
+        }
     }
 }
