@@ -80,7 +80,7 @@ INSERT INTO category_specification_type (category_id, specification_type_id, sho
     (10, 9, false, 0);
 
 -- Specification id = product id * 10 + type id. display_options bit 4 shows the value on the
--- product details (5 shown, 3 not; Host, type 1, is a forced spec in Web.config).
+-- product details (5 shown, 3 not; Host, type 1, is a forced spec in Web.config and shows always).
 INSERT INTO specification (id, content_type, content_id, specification_type_id, specification_value, enabled, display_options, modified_date) VALUES
     (1011, 3, 101, 1, 'Mouse', true, 5, '2024-01-01'),
     (1012, 3, 101, 2, 'Monoclonal', true, 5, '2024-01-01'),
@@ -122,7 +122,7 @@ INSERT INTO specification (id, content_type, content_id, specification_type_id, 
     (1084, 3, 108, 4, 'Human', true, 3, '2026-01-01'),
     (1091, 3, 109, 1, 'Rabbit', true, 5, '2026-01-01'),
     (1092, 3, 109, 2, 'Polyclonal', true, 5, '2026-01-01'),
-    (1101, 3, 110, 1, 'Rabbit', true, 5, '2024-01-01'),
+    (1101, 3, 110, 1, 'Rabbit', true, 1, '2024-01-01'),
     (1102, 3, 110, 2, 'Polyclonal', true, 5, '2024-01-01'),
     (1103, 3, 110, 3, 'ChIP, Western Blot', true, 5, '2025-06-01');
 
