@@ -29,24 +29,11 @@ namespace MelraDex.Elastic.Core
             _baseUrl = baseUrl.Trim().TrimEnd('/');
         }
 
-        public string BaseUrl
-        {
-            get { return _baseUrl; }
-        }
-
         /// <summary>
         /// Runs a search on one index and maps the response onto the category product documents.
-        /// </summary>
-        public CategoryProductResultDocument Search(string index, JObject query)
-        {
-            return Search<CategoryProductResultDocument>(index, query);
-        }
-
-        /// <summary>
-        /// Runs a search on one index and deserialises the response into T.
         /// Throws when the server answers with a non-success status; the message carries the body.
         /// </summary>
-        public T Search<T>(string index, JObject query)
+        public CategoryProductResultDocument Search(string index, JObject query)
         {
             if (string.IsNullOrEmpty(index))
             {
@@ -56,7 +43,7 @@ namespace MelraDex.Elastic.Core
             string url = string.Format(CultureInfo.InvariantCulture, "{0}/{1}/_search?rest_total_hits_as_int=true", _baseUrl, Uri.EscapeDataString(index));
             string body = (query ?? new JObject()).ToString(Formatting.None);
             string response = Post(url, body);
-            return JsonConvert.DeserializeObject<T>(response);
+            return JsonConvert.DeserializeObject<CategoryProductResultDocument>(response);
         }
 
         static string Post(string url, string body)

@@ -16,15 +16,6 @@ namespace MelraDex.Core.Services
     {
         ElasticsearchClient _client;
 
-        public ElasticsearchService()
-        {
-        }
-
-        public ElasticsearchService(ElasticsearchClient client)
-        {
-            _client = client;
-        }
-
         ElasticsearchClient Client
         {
             get { return _client ?? (_client = new ElasticsearchClient(CoreSettings.ElasticsearchUrl)); }

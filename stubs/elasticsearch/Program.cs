@@ -1,6 +1,6 @@
 // Stand-in for an Elasticsearch server, for local runs and tests (Elasticsearch itself can't be had here).
 // It serves the documents of index.json ({ "<index>": [ document, ... ] }) and evaluates the part of the
-// query DSL that MelraDex sends: bool (must/filter/should/must_not), match_all, match, multi_match, term,
+// query DSL that the search service sends: bool (must/filter/should/must_not), match_all, match, multi_match, term,
 // terms, exists, constant_score, function_score (weight, field_value_factor), min_score, from/size, sort,
 // track_scores and terms aggregations. Anything else is answered with a 400 error, never with a canned answer.
 // Usage: ElasticsearchStandIn [listen-url (default http://127.0.0.1:9200/)] [index-file (default index.json of this folder)]
