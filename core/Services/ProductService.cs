@@ -162,7 +162,7 @@ namespace MelraDex.Core.Services
         /// <remarks>pageNumber and pageSize are read as the first and last row (1-based), as ElasticsearchDataManager computes them.</remarks>
         public ProductCollection GetMissingProductsForCategory(int categoryId, int? vendorId, int pageNumber, int pageSize, string sortBy, GeoLocation location, string filterVendorIds, int sortBySpecificationTypeId, string relevantProductIds, string sortOrder)
         {
-            return _productDao.GetMissingProducts(categoryId, vendorId, pageNumber, pageSize, sortBy, Ids(filterVendorIds), sortBySpecificationTypeId, Ids(relevantProductIds), sortOrder);
+            return _productDao.GetMissingProducts(categoryId, vendorId, pageNumber, pageSize, Ids(filterVendorIds), sortBySpecificationTypeId, Ids(relevantProductIds), sortOrder);
         }
 
         public int GetMissingProductCountForCategory(int categoryId, GeoLocation location, string filterVendorIds, string relevantProductIds)

@@ -85,28 +85,14 @@ namespace MelraDex.Core.Data.Dao.Implementations
         /// <summary>
         /// The category's enabled products outside relevantProductIds, rows firstRow to lastRow
         /// (1-based, both included) of the sort: by the value of the specification type when
-        /// sortBySpecificationTypeId is positive, else by catalog number, rank or name (sortBy), in
+        /// sortBySpecificationTypeId is positive, else by name, in
         /// sortOrder (ASC or DESC). TotalCount is the number of all such products.
         /// </summary>
-        public ProductCollection GetMissingProducts(int categoryId, int? vendorId, int firstRow, int lastRow, string sortBy, int[] filterVendorIds, int sortBySpecificationTypeId, int[] relevantProductIds, string sortOrder)
+        public ProductCollection GetMissingProducts(int categoryId, int? vendorId, int firstRow, int lastRow, int[] filterVendorIds, int sortBySpecificationTypeId, int[] relevantProductIds, string sortOrder)
         {
-            string orderBy;
-            if (sortBySpecificationTypeId > 0)
-            {
-                orderBy = "(SELECT min(s.specification_value) FROM specification s WHERE s.content_type = 3 AND s.content_id = p.id AND s.specification_type_id = @sortSpecTypeId)";
-            }
-            else if (string.Equals(sortBy, "CatalogNumber", StringComparison.OrdinalIgnoreCase) || string.Equals(sortBy, "Catalog", StringComparison.OrdinalIgnoreCase))
-            {
-                orderBy = "p.catalog_number";
-            }
-            else if (string.Equals(sortBy, "Rank", StringComparison.OrdinalIgnoreCase))
-            {
-                orderBy = "p.rank";
-            }
-            else
-            {
-                orderBy = "p.name";
-            }
+            var orderBy = sortBySpecificationTypeId > 0
+                ? "(SELECT min(s.specification_value) FROM specification s WHERE s.content_type = 3 AND s.content_id = p.id AND s.specification_type_id = @sortSpecTypeId)"
+                : "p.name";
             var direction = string.Equals(sortOrder, "DESC", StringComparison.OrdinalIgnoreCase) ? " DESC" : " ASC";
             var first = Math.Max(firstRow, 1);
             var parameters = MissingProductsParameters(categoryId, vendorId, filterVendorIds, relevantProductIds);
