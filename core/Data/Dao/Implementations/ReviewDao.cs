@@ -42,9 +42,9 @@ namespace MelraDex.Core.Data.Dao.Implementations
         {
             Database.InTransaction(connection =>
             {
-                foreach (var product in citations ?? new Dictionary<int, CitationCollection>())
+                foreach (var product in citations)
                 {
-                    foreach (var citation in product.Value ?? new CitationCollection())
+                    foreach (var citation in product.Value)
                     {
                         using (var command = Database.CreateCommand(connection,
                             "INSERT INTO citation (product_id, title, journal, url, publication_date) VALUES (@productId, @title, @journal, @url, @publicationDate) RETURNING id",
