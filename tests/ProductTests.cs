@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Net;
+using MelraDex.Core.Data;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -73,6 +74,22 @@ namespace MelraDex.Web.RESTApi.Tests
             // Product 105 sets ShowPrice to Hide; the others inherit the site's Display.
             Assert.Equal(0m, (decimal)Api.Get("/api/product/105")["body"]["pp"]);
             Assert.Equal(310m, (decimal)Api.Get("/api/product/106")["body"]["pp"]);
+        }
+
+        [Theory]
+        [InlineData("enabled = false")]
+        [InlineData("is_manufacturer = false")]
+        public void ProductWithoutEnabledManufacturerHasNoPrice(string change)
+        {
+            try
+            {
+                Database.ExecuteScalar("UPDATE product_vendor SET " + change + " WHERE product_id = 201");
+                Assert.Equal(0m, (decimal)Api.Get("/api/product/201")["body"]["pp"]);
+            }
+            finally
+            {
+                Database.ExecuteScalar("UPDATE product_vendor SET enabled = true, is_manufacturer = true WHERE product_id = 201");
+            }
         }
 
         [Fact]

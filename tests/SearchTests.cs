@@ -79,6 +79,7 @@ namespace MelraDex.Web.RESTApi.Tests
 
             Assert.Equal(new[] { 3, 1 }, first.Distinct());
             Assert.Equal(new[] { 2 }, second.Distinct());
+            Assert.Equal(new[] { 1 }, Ids(Api.Get("/api/search?keyword=antibody&compressVendors=true&feature=2,3&page=2"), "vid").Distinct());
         }
     }
 }

@@ -235,11 +235,11 @@ internal static class SearchHelper
                 // The forced spec ids are parsed from the comma-separated config setting on each
                 // pass of the loop.
                 var forcedSpecList = StringHelper.GetIntegerListFromCommaSeparatedList(antibodySearchConfig.ForcedSpecs);
-                // A spec is kept when its type id is listed in ForcedSpecs, whatever its enabled,
-                // visible or display flags; otherwise the type and value must both be enabled, the
-                // type visible, and bit 4 of DisplayOptions set. With DisplayOptions 5 the bit
-                // test passes, with 3 it fails.
-                if (forcedSpecList.Contains(specInfo.SpecificationType.Id) || (specInfo.SpecificationType != null && specInfo.SpecificationType.Enabled && specInfo.SpecificationType.IsVisible &&
+                // A spec with a type and a value is kept when its type id is listed in ForcedSpecs,
+                // whatever its enabled, visible or display flags; otherwise the type and value must
+                // both be enabled, the type visible, and bit 4 of DisplayOptions set. With
+                // DisplayOptions 5 the bit test passes, with 3 it fails.
+                if ((specInfo.SpecificationType != null && specInfo.Specification != null && forcedSpecList.Contains(specInfo.SpecificationType.Id)) || (specInfo.SpecificationType != null && specInfo.SpecificationType.Enabled && specInfo.SpecificationType.IsVisible &&
                     specInfo.Specification != null && specInfo.Specification.Enabled && (specInfo.Specification.DisplayOptions & 4) == 4))
                 {
                     productDetailsDoc.Specifications.Add(new NameValueDoc { Name = specInfo.SpecificationType.SpecType, Value = specInfo.Specification.SpecificationValue });
@@ -249,7 +249,7 @@ internal static class SearchHelper
             decimal price;
             // TryParse fails on null, so when no price may be shown the Price field is left unset
             // rather than set to zero.
-            if (decimal.TryParse(GetProductPrice(product.Id, isoCode), out price))
+            if (decimal.TryParse(GetProductPrice(product.Id, isoCode), NumberStyles.Number, CultureInfo.InvariantCulture, out price))
             {
                 productDetailsDoc.Price = price;
             }
@@ -315,10 +315,15 @@ internal static class SearchHelper
             //Get product Information
             ProductVendorsInformationCollection productVendorInformationCol = productService.GetProductVendorsInformation(productId.ToString(CultureInfo.InvariantCulture), currentGeoLocation);
             // Only the first entry of the result is read, and within it the first vendor marked as
-            // manufacturer; the price and display parameters below come from that vendor.
-            ProductVendorInformation productVendorInformation = (from productVendorInfo in productVendorInformationCol.FirstOrDefault().VendorInformation
+            // manufacturer; the price and display parameters below come from that vendor. Without
+            // such a vendor there is no price.
+            ProductVendorInformation productVendorInformation = (from productVendorInfo in productVendorInformationCol.FirstOrDefault()?.VendorInformation ?? new ProductVendorInformationCollection()
                                                                  where productVendorInfo.ProductVendor.IsManufacturer
                                                                  select productVendorInfo).FirstOrDefault();
+            if (productVendorInformation == null)
+            {
+                return null;
+            }
             ParameterManager parameterManager = new ParameterManager(SiteContext.Current.Site.Id, productId.ToString(CultureInfo.InvariantCulture), productVendorInformation.Vendor.Id.ToString(CultureInfo.InvariantCulture));
             DisplayStatus showAvailability = parameterManager.GetHierarchicalProductDisplayStatusParameter(productId, productVendorInformation.Vendor.Id, ParameterType.ShowPrice);
             // A price is returned only when the ShowPrice parameter resolves to Display for this

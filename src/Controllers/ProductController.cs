@@ -35,7 +35,7 @@ namespace MelraDex.Web.RESTApi.Controllers
             var nvc = Request.RequestUri.ParseQueryString();
             var productIds = nvc["pids"];
 
-            if (productIds == null)
+            if (productIds == null || !productIds.Split(',').All(x => int.TryParse(x, out _)))
             {
                 var exceptionResponse = GetResponseException(HttpStatusCode.BadRequest, "Invalid product ids");
                 throw new HttpResponseException(exceptionResponse);

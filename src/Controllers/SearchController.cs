@@ -70,6 +70,11 @@ namespace MelraDex.Web.RESTApi.Controllers
                 var featuredVendors = queryParams["feature"];
                 if (!string.IsNullOrEmpty(featuredVendors))
                 {
+                    if (!featuredVendors.Split(',').All(x => int.TryParse(x, out _)))
+                    {
+                        var exceptionResponse = GetResponseException(HttpStatusCode.BadRequest, "Invalid featured vendor ids");
+                        throw new HttpResponseException(exceptionResponse);
+                    }
                     matrixSettings.FeaturedVendors = featuredVendors.Split(',').Select(int.Parse).ToList();
                 }
             }

@@ -49,7 +49,7 @@ namespace MelraDex.Web.RESTApi.Handlers
 
                 if (site == null && hostUrl.StartsWith("api."))
                 {
-                    site = siteService.GetSiteByApiAlias(hostUrl.Replace("api.", string.Empty));
+                    site = siteService.GetSiteByApiAlias(hostUrl.Substring("api.".Length));
                 }
             }
 

@@ -215,7 +215,7 @@ namespace MelraDex.Web.RESTApi.AntibodySearch.SearchResult
         public virtual ProductArticleInformationCollection GetProductArticleInformationList(string productIds, string filterArticleTypeIds)
         {
             ArticleService articleService = ServiceFactory.CreateService<ArticleService>();
-            return articleService.GetProductArticleCountForArticleTypes(productIds, this.Settings.FilterRelatedArticlesByArticleTypeIds, SiteContext.Current.Location);
+            return articleService.GetProductArticleCountForArticleTypes(productIds, filterArticleTypeIds, SiteContext.Current.Location);
         }
 
         /// <summary>

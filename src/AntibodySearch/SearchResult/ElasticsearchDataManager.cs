@@ -490,9 +490,9 @@ namespace MelraDex.Web.RESTApi.AntibodySearch.SearchResult
                     }
                     else
                     {
-                        // Later pages page only the non-featured vendors, skipping From - 1 of
-                        // them and taking a full Size.
-                        _pagedVendors.AddRange(allVendors.Where(x => !Settings.FeaturedVendors.Contains(x)).Skip(categorySearchInformation.From - 1).Take(categorySearchInformation.Size).ToList());
+                        // Later pages page only the non-featured vendors, skipping From less the
+                        // featured vendors shown on page 1, and taking a full Size.
+                        _pagedVendors.AddRange(allVendors.Where(x => !Settings.FeaturedVendors.Contains(x)).Skip(categorySearchInformation.From - Settings.FeaturedVendors.Count).Take(categorySearchInformation.Size).ToList());
                     }
                 }
                 else
@@ -719,7 +719,7 @@ namespace MelraDex.Web.RESTApi.AntibodySearch.SearchResult
         /// <summary>
         /// Appends each id from contentIds that is not already in baseContentIds. Example: "1,2"
         /// merged with "2,3" gives "1,2,3". Base ids are compared untrimmed while the new ids are
-        /// trimmed.
+        /// trimmed; empty ids are skipped.
         /// </summary>
         private static string MergeContentIds(string baseContentIds, string contentIds)
         {
@@ -729,9 +729,9 @@ namespace MelraDex.Web.RESTApi.AntibodySearch.SearchResult
 
             foreach (var id in contentIdList)
             {
-                if (!baseIdList.Contains(id.Trim()))
+                if (id.Trim().Length > 0 && !baseIdList.Contains(id.Trim()))
                 {
-                    base1 += "," + id;
+                    base1 += (string.IsNullOrEmpty(base1) ? string.Empty : ",") + id;
                 }
             }
 
