@@ -239,8 +239,8 @@ internal static class SearchHelper
                 // whatever its enabled, visible or display flags; otherwise the type and value must
                 // both be enabled, the type visible, and bit 4 of DisplayOptions set. With
                 // DisplayOptions 5 the bit test passes, with 3 it fails.
-                if ((specInfo.SpecificationType != null && specInfo.Specification != null && forcedSpecList.Contains(specInfo.SpecificationType.Id)) || (specInfo.SpecificationType != null && specInfo.SpecificationType.Enabled && specInfo.SpecificationType.IsVisible &&
-                    specInfo.Specification != null && specInfo.Specification.Enabled && (specInfo.Specification.DisplayOptions & 4) == 4))
+                if (specInfo.SpecificationType != null && specInfo.Specification != null && (forcedSpecList.Contains(specInfo.SpecificationType.Id) || (specInfo.SpecificationType.Enabled && specInfo.SpecificationType.IsVisible &&
+                    specInfo.Specification.Enabled && (specInfo.Specification.DisplayOptions & 4) == 4)))
                 {
                     productDetailsDoc.Specifications.Add(new NameValueDoc { Name = specInfo.SpecificationType.SpecType, Value = specInfo.Specification.SpecificationValue });
                 }
