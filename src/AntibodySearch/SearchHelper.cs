@@ -23,7 +23,7 @@ using MelraDex.Elastic.Core;
 
 namespace MelraDex.Web.RESTApi.AntibodySearch
 {
-internal static class SearchHelper
+    internal static class SearchHelper
     {
         private static string GetActionUrl(int productId, int manufacturerId, int categoryId, int siteId, string actionName)
         {
@@ -37,14 +37,14 @@ internal static class SearchHelper
             contentInfo.Add(ContentType.Category, categoryId);
             contentInfo.Add(ContentType.Site, siteId);
             ActionInformation actionInformation = leadService.GetActionInformation(contentInfo, ActionType.Page, actionName);
-            string actionUlr = null;
+            string actionUrl = null;
             // Null is returned unless the lead service gives an action with a non-empty URL, so
             // callers must map null to an empty string.
             if (actionInformation != null && actionInformation.ActionUrl != null && !string.IsNullOrEmpty(actionInformation.ActionUrl.Url))
             {
-                actionUlr = actionInformation.ActionUrl.Url;
+                actionUrl = actionInformation.ActionUrl.Url;
             }
-            return actionUlr;
+            return actionUrl;
         }
 
         private static bool GetActionsEnabledStatus(int productId)
@@ -293,7 +293,7 @@ internal static class SearchHelper
         {
             SearchResultResponse sr = new SearchResultResponse();
 
-            // Get Product Details for each product and add them in seacrch result
+            // Get Product Details for each product and add them in search result
             foreach (Product product in products)
             {
                 // Each product runs the full detail lookup, so service calls grow linearly with
@@ -325,11 +325,11 @@ internal static class SearchHelper
                 return null;
             }
             ParameterManager parameterManager = new ParameterManager(SiteContext.Current.Site.Id, productId.ToString(CultureInfo.InvariantCulture), productVendorInformation.Vendor.Id.ToString(CultureInfo.InvariantCulture));
-            DisplayStatus showAvailability = parameterManager.GetHierarchicalProductDisplayStatusParameter(productId, productVendorInformation.Vendor.Id, ParameterType.ShowPrice);
+            DisplayStatus showPrice = parameterManager.GetHierarchicalProductDisplayStatusParameter(productId, productVendorInformation.Vendor.Id, ParameterType.ShowPrice);
             // A price is returned only when the ShowPrice parameter resolves to Display for this
             // product and vendor and at least one price exists; otherwise null, and the detail
             // document keeps its default Price.
-            if (showAvailability == DisplayStatus.Display && productVendorInformation.PriceInformations.Count > 0)
+            if (showPrice == DisplayStatus.Display && productVendorInformation.PriceInformations.Count > 0)
             {
                 // Formatted with "#.##" in the invariant culture so the caller can parse it back
                 // with decimal.TryParse; 12.5 becomes "12.5" and 3.456 becomes "3.46". Only the

@@ -24,9 +24,9 @@ namespace MelraDex.Web.RESTApi.Handlers
             {
                 Log.Error("Site not found for " + request.RequestUri.Host);
                 var exceptionResponse = new HttpResponseMessage(HttpStatusCode.Forbidden);
-                var exception = new TaskCompletionSource<HttpResponseMessage>();
-                exception.SetResult(exceptionResponse);
-                return exception.Task;
+                var tcs = new TaskCompletionSource<HttpResponseMessage>();
+                tcs.SetResult(exceptionResponse);
+                return tcs.Task;
             }
 
             // Set the site context

@@ -15,9 +15,9 @@ namespace MelraDex.Web.RESTApi.Handlers
             if (request.Headers.Contains("Origin") && request.Method.Method.Equals("OPTIONS"))
             {
                 var response = new HttpResponseMessage { StatusCode = HttpStatusCode.OK };
-                var tsc = new TaskCompletionSource<HttpResponseMessage>();
-                tsc.SetResult(response);
-                return tsc.Task;
+                var tcs = new TaskCompletionSource<HttpResponseMessage>();
+                tcs.SetResult(response);
+                return tcs.Task;
             }
             return base.SendAsync(request, cancellationToken);
         }

@@ -546,7 +546,7 @@ namespace MelraDex.Web.RESTApi.AntibodySearch.SearchResult
                 aspectContents = _searchCategoryService.GetSearchAspectContentsBySearchAspectId(Settings.SearchAspectId);
             }
 
-            double relevanceScore = FeaturedRelevanceyScoreLimit(searchRelevanceScore);
+            double relevanceScore = FeaturedRelevanceScoreLimit(searchRelevanceScore);
             int featuredProductCount = FeaturedItemCount();
 
             CategorySearchFeaturedProductInformation categorySearchInformation = new CategorySearchFeaturedProductInformation
@@ -667,7 +667,7 @@ namespace MelraDex.Web.RESTApi.AntibodySearch.SearchResult
         /// Populates ProductModel collection
         /// </summary>
         /// <param name="missingProducts">Represents product collection</param>
-        /// <param name="isFirstPage">Indicates whether it is the firt page of search results</param>
+        /// <param name="isFirstPage">Indicates whether it is the first page of search results</param>
         private void PopulateProductModelCollection(ProductCollection missingProducts, bool isFirstPage)
         {
             //Product Id list
@@ -723,7 +723,7 @@ namespace MelraDex.Web.RESTApi.AntibodySearch.SearchResult
         /// </summary>
         private static string MergeContentIds(string baseContentIds, string contentIds)
         {
-            string base1 = baseContentIds;
+            string mergedContentIds = baseContentIds;
             var contentIdList = contentIds.Split(',');
             var baseIdList = baseContentIds.Split(',');
 
@@ -731,31 +731,31 @@ namespace MelraDex.Web.RESTApi.AntibodySearch.SearchResult
             {
                 if (id.Trim().Length > 0 && !baseIdList.Contains(id.Trim()))
                 {
-                    base1 += (string.IsNullOrEmpty(base1) ? string.Empty : ",") + id;
+                    mergedContentIds += (string.IsNullOrEmpty(mergedContentIds) ? string.Empty : ",") + id;
                 }
             }
 
-            return base1;
+            return mergedContentIds;
         }
         /// <summary>
         /// Calculates Relevancy Score Limit That Should be Applied.
         /// </summary>
-        private double FeaturedRelevanceyScoreLimit(double searchRelevanceScore)
+        private double FeaturedRelevanceScoreLimit(double searchRelevanceScore)
         {
-            double directoryPercent = 0;
-            double ltvScore = 0;
+            double relevancePercentage = 0;
+            double scoreLimit = 0;
 
             // Reads _parameterManager directly, so GetParameterManager must already have run.
             BaseParameter featuredSearchRelevancePercentageParameter = _parameterManager.GetCategoryParameter(ParameterType.FeaturedSearchRelevancePercentage);
             if (featuredSearchRelevancePercentageParameter != null && !string.IsNullOrEmpty(featuredSearchRelevancePercentageParameter.ParameterValue))
             {
-                if (double.TryParse(featuredSearchRelevancePercentageParameter.ParameterValue, out directoryPercent))
+                if (double.TryParse(featuredSearchRelevancePercentageParameter.ParameterValue, out relevancePercentage))
                 {
-                    ltvScore = searchRelevanceScore * (directoryPercent / 100);
+                    scoreLimit = searchRelevanceScore * (relevancePercentage / 100);
                 }
             }
 
-            return ltvScore;
+            return scoreLimit;
         }
         /// <summary>
         /// Calculates number of items a user is willing to feature.

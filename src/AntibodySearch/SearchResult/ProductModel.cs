@@ -59,10 +59,10 @@ namespace MelraDex.Web.RESTApi.AntibodySearch.SearchResult
 				Vendor manufacturer = null;
 				// Only the first vendor flagged as manufacturer is used; null when none is
 				// flagged.
-				ProductVendorInformation manufacturerIdentifier = productVendorInformationList.FirstOrDefault<ProductVendorInformation>(v => v.ProductVendor.IsManufacturer);
+				ProductVendorInformation manufacturerInformation = productVendorInformationList.FirstOrDefault<ProductVendorInformation>(v => v.ProductVendor.IsManufacturer);
 
-				if (manufacturerIdentifier != null)
-					manufacturer = manufacturerIdentifier.Vendor;
+				if (manufacturerInformation != null)
+					manufacturer = manufacturerInformation.Vendor;
 
 				return manufacturer; 
 			}
