@@ -257,7 +257,7 @@ namespace MelraDex.Web.RESTApi.AntibodySearch
             var categoryId = AntibodySearchConfiguration.Settings.AntibodySearchCategoryId;
             var searchCategoryService = ServiceFactory.CreateService<SearchCategoryService>();
             var searchAspectCol = searchCategoryService.GetSearchAspectsByCategoryId(categoryId);
-            productDetailsDoc.ProductCategorySearchAspect = StringHelper.GetCommaSeparatedString<CategorySearchAspect>(searchAspectCol, x => x.AspectName);
+            productDetailsDoc.ProductCategorySearchAspect = StringHelper.GetCommaSeparatedString(searchAspectCol, x => x.AspectName);
 
             Dictionary<int, SearchOptionCollection> searchOptions = productService.GetSearchOptionsByProductIdList(product.Id.ToString(CultureInfo.InvariantCulture));
             // Groups and options are filled only when the product has search options; otherwise

@@ -19,7 +19,7 @@ namespace MelraDex.Web.RESTApi.Controllers
     {
         #region Member Variables
 
-        private ProductService _productService = MelraDex.Core.Services.ServiceFactory.CreateService<ProductService>();
+        private ProductService _productService = ServiceFactory.CreateService<ProductService>();
 
         #endregion Member Variables
 

@@ -214,7 +214,7 @@ namespace MelraDex.Web.RESTApi.AntibodySearch.SearchResult
         {
             Core.Data.Entities.Specification specification = new Core.Data.Entities.Specification();
             specification.ContentId = productId;
-            specification.ContentType = MelraDex.Core.Data.Entities.ContentType.Product;
+            specification.ContentType = ContentType.Product;
             // A missing Enabled value in the document counts as enabled.
             specification.Enabled = specificationDocument.Enabled ?? true;
             specification.DisplayOptions = specificationDocument.DisplayOptions;
@@ -256,7 +256,7 @@ namespace MelraDex.Web.RESTApi.AntibodySearch.SearchResult
             {
                 // Under vendor compression this relies on _pagedVendors, which GetSearchResults
                 // sets above.
-                featuredSearchHits = GetFeaturedSearchResults((double)hitDocument.MaxScore.Value);
+                featuredSearchHits = GetFeaturedSearchResults(hitDocument.MaxScore.Value);
             }
 
             //If we are filtering by vendors, we need to remove the vendors from the list and repopulate afterwards.
@@ -284,10 +284,10 @@ namespace MelraDex.Web.RESTApi.AntibodySearch.SearchResult
             }
 
             //Set declared globals.
-            _productIds = MelraDex.Core.Helpers.StringHelper.GetCommaSeparatedString<int>(productIdList);
+            _productIds = StringHelper.GetCommaSeparatedString(productIdList);
             _totalProductCount = hitDocument.Total;
             _searchedProductCount = hitDocument.Total;
-            _vendorIds = MelraDex.Core.Helpers.StringHelper.GetCommaSeparatedString<int>(vendorIdList);
+            _vendorIds = StringHelper.GetCommaSeparatedString(vendorIdList);
 
             //This method mainly populates the vendors information and completes the other vendors for a certain product so we can see other vendor names on the search product display.
             PopulateMissingProducts();
@@ -458,7 +458,7 @@ namespace MelraDex.Web.RESTApi.AntibodySearch.SearchResult
                 var allVendorResults = categoryProductResultDocument.Aggregations.Vendors.Buckets;
 
                 //Get the vendor names
-                string vendorIds = StringHelper.GetCommaSeparatedString<AggregationBucketDocument>(allVendorResults, x => x.Term);
+                string vendorIds = StringHelper.GetCommaSeparatedString(allVendorResults, x => x.Term);
                 VendorCollection vendorList = _productService.GetVendorsByIds(vendorIds);
 
                 //Convert all the vendors to a list of ids so we can extract the paged results.
@@ -524,7 +524,7 @@ namespace MelraDex.Web.RESTApi.AntibodySearch.SearchResult
             // The ids of relevant products are kept so the missing-product queries can use them.
             if (categoryProductResultDocument.Aggregations != null && categoryProductResultDocument.Aggregations.Hit != null)
             {
-                _relevantProductIds = StringHelper.GetCommaSeparatedString<AggregationBucketDocument>(categoryProductResultDocument.Aggregations.Hit.Terms, x => x.Term);
+                _relevantProductIds = StringHelper.GetCommaSeparatedString(categoryProductResultDocument.Aggregations.Hit.Terms, x => x.Term);
             }
 
             return categoryProductHitsDocument;
@@ -671,7 +671,7 @@ namespace MelraDex.Web.RESTApi.AntibodySearch.SearchResult
         private void PopulateProductModelCollection(ProductCollection missingProducts, bool isFirstPage)
         {
             //Product Id list
-            string productIdList = StringHelper.GetCommaSeparatedString<Product>(missingProducts, x => x.Id);
+            string productIdList = StringHelper.GetCommaSeparatedString(missingProducts, x => x.Id);
             // The missing products' ids are appended to those already on the page so parameter
             // loading covers both.
             _productIds = MergeContentIds(_productIds, productIdList);

@@ -71,9 +71,9 @@ namespace MelraDex.Web.RESTApi.AntibodySearch.SearchResult
 		/// </summary>
 		public DisplayStatus GetHierarchicalVendorDisplayStatusParameter(int vendorId, ParameterType parameterType)
 		{
-			DisplayStatus displayStatus = (DisplayStatus)default(int);
+			DisplayStatus displayStatus = DisplayStatus.None;
 
-			VendorParameter vendorParameter = _vendorParameters.FirstOrDefault<VendorParameter>(p => (p.VendorId == vendorId && p.ParameterType == parameterType));
+			VendorParameter vendorParameter = _vendorParameters.FirstOrDefault(p => (p.VendorId == vendorId && p.ParameterType == parameterType));
 
 			// HierarchicalCategory is compared as its invariant number string, so a value stored
 			// as the member name is parsed directly and is not deferred.
@@ -94,9 +94,9 @@ namespace MelraDex.Web.RESTApi.AntibodySearch.SearchResult
 		/// </summary>
 		public DisplayStatus GetHierarchicalProductDisplayStatusParameter(int productId, int vendorId, ParameterType parameterType)
 		{
-			DisplayStatus displayStatus = (DisplayStatus)default(int);
+			DisplayStatus displayStatus = DisplayStatus.None;
 
-			ProductParameter productParameter = _productParameters.FirstOrDefault<ProductParameter>(p => (p.ProductId == productId && p.ParameterType == parameterType));
+			ProductParameter productParameter = _productParameters.FirstOrDefault(p => (p.ProductId == productId && p.ParameterType == parameterType));
 
 			if (productParameter == null || (productParameter != null && productParameter.ParameterValue == ((int)DisplayStatus.HierarchicalCategory).ToString(CultureInfo.InvariantCulture)))
 			{
@@ -116,9 +116,9 @@ namespace MelraDex.Web.RESTApi.AntibodySearch.SearchResult
 		/// </summary>
 		public DisplayStatus GetHierarchicalCategoryDisplayStatusParameter(ParameterType parameterType)
 		{
-			DisplayStatus displayStatus = (DisplayStatus)default(int);
+			DisplayStatus displayStatus = DisplayStatus.None;
 
-			CategoryParameter categoryParameter = _categoryParameters.FirstOrDefault<CategoryParameter>(p => (p.ParameterType == parameterType));
+			CategoryParameter categoryParameter = _categoryParameters.FirstOrDefault(p => (p.ParameterType == parameterType));
 
 			if (categoryParameter == null || (categoryParameter != null && categoryParameter.ParameterValue == ((int)DisplayStatus.HierarchicalCategory).ToString(CultureInfo.InvariantCulture)))
 			{
@@ -140,9 +140,9 @@ namespace MelraDex.Web.RESTApi.AntibodySearch.SearchResult
 		/// </summary>
 		public DisplayStatus GetVendorDisplayStatusParameter(int vendorId, ParameterType parameterType)
 		{
-			DisplayStatus displayStatus = (DisplayStatus)default(int);
+			DisplayStatus displayStatus = DisplayStatus.None;
 
-			VendorParameter vendorParameter = _vendorParameters.FirstOrDefault<VendorParameter>(p => (p.VendorId == vendorId && p.ParameterType == parameterType));
+			VendorParameter vendorParameter = _vendorParameters.FirstOrDefault(p => (p.VendorId == vendorId && p.ParameterType == parameterType));
 
 			if(vendorParameter == null || (vendorParameter != null && vendorParameter.ParameterValue == ((int)DisplayStatus.HierarchicalCategory).ToString(CultureInfo.InvariantCulture)))
 			{
@@ -164,7 +164,7 @@ namespace MelraDex.Web.RESTApi.AntibodySearch.SearchResult
 		{
 			DisplayStatus displayStatus = defaultStatus;
 
-			VendorParameter vendorParameter = _vendorParameters.FirstOrDefault<VendorParameter>(p => (p.VendorId == vendorId && p.ParameterType == parameterType));
+			VendorParameter vendorParameter = _vendorParameters.FirstOrDefault(p => (p.VendorId == vendorId && p.ParameterType == parameterType));
 
 			if (vendorParameter != null)
 			{
@@ -175,13 +175,13 @@ namespace MelraDex.Web.RESTApi.AntibodySearch.SearchResult
 		}
 
 		/// <summary>
-		/// Without a site entry the result is DisplayStatus with value 0, whatever member that is.
+		/// Without a site entry the result is DisplayStatus.None.
 		/// </summary>
 		public DisplayStatus GetSiteDisplayStatusParameter(ParameterType parameterType)
 		{
-			DisplayStatus displayStatus = (DisplayStatus)default(int);
+			DisplayStatus displayStatus = DisplayStatus.None;
 
-			SiteParameter siteParameter = _siteParameters.FirstOrDefault<SiteParameter>(p => (p.ParameterType == parameterType));
+			SiteParameter siteParameter = _siteParameters.FirstOrDefault(p => (p.ParameterType == parameterType));
 
 			if (siteParameter != null)
 				displayStatus = GetDisplayStatus(siteParameter.ParameterValue);
@@ -193,7 +193,7 @@ namespace MelraDex.Web.RESTApi.AntibodySearch.SearchResult
 		{
 			string siteParameterValue = string.Empty;
 
-			SiteParameter siteParameter = _siteParameters.FirstOrDefault<SiteParameter>(p => (p.ParameterType == parameterType));
+			SiteParameter siteParameter = _siteParameters.FirstOrDefault(p => (p.ParameterType == parameterType));
 
 			if (siteParameter != null)
 				siteParameterValue = siteParameter.ParameterValue;
@@ -209,7 +209,7 @@ namespace MelraDex.Web.RESTApi.AntibodySearch.SearchResult
 		{
 			string parameterValue = string.Empty;
 
-			CategoryParameter categoryParameter = _categoryParameters.FirstOrDefault<CategoryParameter>(p => (p.ParameterType == parameterType));
+			CategoryParameter categoryParameter = _categoryParameters.FirstOrDefault(p => (p.ParameterType == parameterType));
 
 			if (categoryParameter == null || String.IsNullOrEmpty(categoryParameter.ParameterValue))
 			{
@@ -228,7 +228,7 @@ namespace MelraDex.Web.RESTApi.AntibodySearch.SearchResult
 		/// </summary>
 		public BaseParameter GetCategoryParameter(ParameterType parameterType)
 		{
-			BaseParameter baseParameter = _categoryParameters.FirstOrDefault<CategoryParameter>(p => (p.ParameterType == parameterType));
+			BaseParameter baseParameter = _categoryParameters.FirstOrDefault(p => (p.ParameterType == parameterType));
 
 			return baseParameter;
 		}
@@ -246,15 +246,15 @@ namespace MelraDex.Web.RESTApi.AntibodySearch.SearchResult
 			switch (contentType)
 			{
 				case ContentType.Vendor:
-					baseParameter = _vendorParameters.FirstOrDefault<VendorParameter>(p => (p.VendorId == contentId && p.ParameterType == parameterType));
+					baseParameter = _vendorParameters.FirstOrDefault(p => (p.VendorId == contentId && p.ParameterType == parameterType));
 					break;
 
 				case ContentType.Category:
-					baseParameter = _categoryParameters.FirstOrDefault<CategoryParameter>(p => (p.CategoryId == contentId && p.ParameterType == parameterType));
+					baseParameter = _categoryParameters.FirstOrDefault(p => (p.CategoryId == contentId && p.ParameterType == parameterType));
 					break;
 
 				case ContentType.Product:
-					baseParameter = _productParameters.FirstOrDefault<ProductParameter>(p => (p.ProductId == contentId && p.ParameterType == parameterType));
+					baseParameter = _productParameters.FirstOrDefault(p => (p.ProductId == contentId && p.ParameterType == parameterType));
 					break;
 
 			}

@@ -59,7 +59,7 @@ namespace MelraDex.Web.RESTApi.AntibodySearch.SearchResult
 				Vendor manufacturer = null;
 				// Only the first vendor flagged as manufacturer is used; null when none is
 				// flagged.
-				ProductVendorInformation manufacturerInformation = productVendorInformationList.FirstOrDefault<ProductVendorInformation>(v => v.ProductVendor.IsManufacturer);
+				ProductVendorInformation manufacturerInformation = productVendorInformationList.FirstOrDefault(v => v.ProductVendor.IsManufacturer);
 
 				if (manufacturerInformation != null)
 					manufacturer = manufacturerInformation.Vendor;
@@ -73,7 +73,7 @@ namespace MelraDex.Web.RESTApi.AntibodySearch.SearchResult
 		/// </summary>
 		public ProductVendorInformation ManufacturerInformation
 		{
-			get { return productVendorInformationList.FirstOrDefault<ProductVendorInformation>(v => v.ProductVendor.IsManufacturer); }
+			get { return productVendorInformationList.FirstOrDefault(v => v.ProductVendor.IsManufacturer); }
 		}
 
 		/// <summary>
