@@ -13,13 +13,11 @@ namespace MelraDex.Web.RESTApi.AntibodySearch
 
         public static MapperConfiguration InitializeAutoMapper()
         {
-            var mapper = new MapperConfiguration(cfg =>
+            return new MapperConfiguration(cfg =>
             {
                 cfg.CreateMap<SearchGroup, SearchGroupDoc>();
                 cfg.CreateMap<SearchOption, SearchOptionDoc>();
             });
-
-            return mapper;
         }
 
         #endregion Public Methods

@@ -713,8 +713,7 @@ namespace MelraDex.Web.RESTApi.AntibodySearch.SearchResult
                 }
             }
 
-            var vendorIdString = vendorIds.AsEnumerable().GetCommaSeparatedString(x => x);
-            return vendorIdString;
+            return vendorIds.GetCommaSeparatedString(x => x);
         }
         /// <summary>
         /// Appends each id from contentIds that is not already in baseContentIds. Example: "1,2"

@@ -228,9 +228,7 @@ namespace MelraDex.Web.RESTApi.AntibodySearch.SearchResult
 		/// </summary>
 		public BaseParameter GetCategoryParameter(ParameterType parameterType)
 		{
-			BaseParameter baseParameter = _categoryParameters.FirstOrDefault(p => (p.ParameterType == parameterType));
-
-			return baseParameter;
+			return _categoryParameters.FirstOrDefault(p => (p.ParameterType == parameterType));
 		}
 
 		/// <summary>
